@@ -1,0 +1,11 @@
+namespace AssemblyCSharp
+{
+	/// <summary>
+	/// Loads and stores a single model of type T.
+	/// </summary>
+	public interface IBaseDataService<T> where T : IRepo
+	{
+		T Get();
+		void Save(T model);
+	}
+}

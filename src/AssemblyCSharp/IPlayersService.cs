@@ -1,0 +1,11 @@
+namespace AssemblyCSharp
+{
+
+	public interface IPlayersService: IBaseDataService<Players>
+	{
+		/// <summary>
+		/// Returns every stored player.
+		/// </summary>
+		Players GetAllPlayers();
+	}
+}

@@ -1,0 +1,10 @@
+namespace AssemblyCSharp
+{
+	public class SongShotService : ISongShotService
+    {
+        public SongShotService()
+        {
+
+        }
+    }
+}
