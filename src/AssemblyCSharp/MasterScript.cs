@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Mkey;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
