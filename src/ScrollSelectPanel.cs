@@ -35,10 +35,11 @@ public class ScrollSelectPanel : MonoBehaviour
             {
                 nameText.GetComponent<TextMesh>().characterSize = 0.006f;
             }
-            // Raw RGBA32 load as in PlayerStar: the file must be exactly 1024*1024*4 bytes.
+            // Raw ARGB32 load, the format the picture is written in: the file must be exactly
+            // 1024*1024*4 bytes.
             string path = AssemblyCSharp.FileHelpers.GetT2DImagePath(playerIm);
             byte[] fileData = System.IO.File.ReadAllBytes(path);
-            Texture2D tex = new Texture2D(1024, 1024, TextureFormat.RGBA32, false);
+            Texture2D tex = new Texture2D(1024, 1024, TextureFormat.ARGB32, false);
             tex.LoadRawTextureData(fileData);
             tex.Apply();
             playerImage.GetComponent<Renderer>().material.mainTexture = tex;

@@ -109,3 +109,26 @@ public abstract class Host : IDisposable
 
     protected Language English { get { return Resolve<ILanguageService>().Language; } }
 }
+
+public static class Pictures
+{
+    /// <summary>
+    /// Writes a 1024x1024 ARGB32 picture file of distinct colours, as the game's writers save one,
+    /// and returns the colours.
+    /// </summary>
+    public static Color32[] Write(string name)
+    {
+        var bytes = new byte[1024 * 1024 * 4];
+        var colours = new Color32[1024 * 1024];
+        for (var i = 0; i < colours.Length; i++)
+        {
+            colours[i] = new Color32((byte)(i % 251), (byte)(i / 1024 % 256), 77, 255);
+            bytes[i * 4] = 255;
+            bytes[i * 4 + 1] = colours[i].r;
+            bytes[i * 4 + 2] = colours[i].g;
+            bytes[i * 4 + 3] = 77;
+        }
+        File.WriteAllBytes(FileHelpers.GetT2DImagePath(name), bytes);
+        return colours;
+    }
+}
