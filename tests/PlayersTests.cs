@@ -141,7 +141,7 @@ public class PlayersTests : Host
         Step();
         Assert.Equal("AcceptPlayerPic", Scene);
         Assert.Equal(3, keep.playerNoToEdit);
-        Assert.All(keep.playerPic.GetPixels32(), p => Assert.Equal(middle.g, p.g));
+        Assert.All(keep.playerPic.GetPixels(), p => Assert.Equal((Color)middle, p));
 
         Navigation(MasterState.EditPlayerPic, MasterState.ChoosePlayers);
         var accept = Add<AcceptPlayerPic>();

@@ -52,7 +52,7 @@ public class SelectPlayerTests : Host
         Assert.Equal(new[] { English.PlayerOne, English.PlayerTwo, English.PlayerThree, English.PlayerFour, English.PlayerFive, English.PlayerSix },
             panels.Select(p => p.nameText.GetComponent<TextMesh>().text));
         var texture = (Texture2D)panels[4].playerImage.GetComponent<Renderer>().material.mainTexture;
-        Assert.Equal(_picture, texture.GetPixels32());
+        Assert.Equal(_picture.Select(c => (Color)c), texture.GetPixels());
 
         Input.mouseButtonHeld = true;
         for (var x = 900; x >= 600; x -= 30)

@@ -12,7 +12,6 @@ namespace UnityEngine
     public enum TextureFormat
     {
         ARGB32 = 5,
-        RGB24 = 3,
         RGBA32 = 4
     }
 
@@ -54,8 +53,6 @@ namespace UnityEngine
             Allocate(width, height);
         }
 
-        public TextureFormat format { get { return _format; } }
-
         public void ReadPixels(Rect source, int destX, int destY)
         {
             var from = RenderTexture.active;
@@ -79,8 +76,6 @@ namespace UnityEngine
                     result[j * blockWidth + i] = PixelAt(x + i, y + j);
             return result;
         }
-
-        public Color32[] GetPixels32() { return (Color32[])_pixels.Clone(); }
 
         public void SetPixels(Color[] colors)
         {
@@ -269,11 +264,8 @@ namespace UnityEngine
 
         public WebCamTexture(string deviceName)
         {
-            this.deviceName = deviceName;
             Allocate(1280, 720);
         }
-
-        public string deviceName { get; set; }
 
         public bool isPlaying { get; private set; }
 
@@ -305,15 +297,6 @@ namespace UnityEngine
         readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
 
         public Material(Shader shader) { }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-            renderQueue = source.renderQueue;
-            mainTextureOffset = source.mainTextureOffset;
-            foreach (var t in source._textures) _textures[t.Key] = t.Value;
-        }
 
         public Color color { get; set; } = Color.white;
         public int renderQueue { get; set; } = 2000;
@@ -387,19 +370,11 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { _parameters[name] = true; }
 
-        public void ResetTrigger(string name) { _parameters[name] = false; }
-
         public void SetBool(string name, bool value) { _parameters[name] = value; }
-
-        public bool GetBool(string name) { return _parameters.TryGetValue(name, out var v) && v is bool b && b; }
 
         public void SetInteger(string name, int value) { _parameters[name] = value; }
 
         public int GetInteger(string name) { return _parameters.TryGetValue(name, out var v) && v is int i ? i : 0; }
-
-        public void SetFloat(string name, float value) { _parameters[name] = value; }
-
-        public float GetFloat(string name) { return _parameters.TryGetValue(name, out var v) && v is float f ? f : 0f; }
     }
 
     public class ParticleSystem : Component
@@ -474,7 +449,7 @@ namespace UnityEngine
                 var distance = p.z - Math.Abs(s.z) / 2 - ray.origin.z;
                 if (p.z + Math.Abs(s.z) / 2 < ray.origin.z || distance > maxDistance || distance >= best) continue;
                 best = Math.Max(distance, 0);
-                hitInfo = new RaycastHit { collider = c, distance = best, point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + best) };
+                hitInfo = new RaycastHit { collider = c };
             }
             return hitInfo.collider != null;
         }
@@ -494,11 +469,9 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
-        public Material sharedMaterial { get; set; }
-
         public Material material
         {
-            get { return _material ?? (_material = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null)); }
+            get { return _material ?? (_material = new Material((Shader)null)); }
             set { _material = value; }
         }
 

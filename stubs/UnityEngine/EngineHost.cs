@@ -59,6 +59,7 @@ namespace UnityEngine
             Application.platform = RuntimePlatform.LinuxEditor;
             SystemInfo.supportsGyroscope = false;
             RenderTexture.active = null;
+            TouchScreenKeyboard.lastOpened = null;
             SceneManager.Reset();
         }
 
@@ -216,8 +217,6 @@ namespace UnityEngine
             Resume(r);
             return r.Handle;
         }
-
-        internal static void StopCoroutines(MonoBehaviour owner) { _routines.RemoveAll(r => r.Owner == (object)owner); }
 
         static bool Ready(Routine r)
         {

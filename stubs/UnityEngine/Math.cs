@@ -10,17 +10,9 @@ namespace UnityEngine
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
-
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 
         public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")"; }
     }
@@ -31,13 +23,9 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public Vector3(float x, float y) : this(x, y, 0) { }
-
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-
-        public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
@@ -47,13 +35,7 @@ namespace UnityEngine
 
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 
-        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
-
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-
-        public static Vector3 operator *(float d, Vector3 a) { return a * d; }
-
-        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
         public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
 
@@ -62,14 +44,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Vector3 v && this == v; }
 
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
-
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return a + (b - a) * t;
-        }
 
         public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
     }
@@ -97,10 +71,6 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white { get { return new Color(1, 1, 1, 1); } }
-
-        public static Color black { get { return new Color(0, 0, 0, 1); } }
-
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
         public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
 
@@ -148,36 +118,20 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
         public const float Rad2Deg = 57.29578f;
-        public const float Deg2Rad = PI / 180f;
 
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 
-        public static float Abs(float f) { return Math.Abs(f); }
-
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-
-        public static float Sin(float f) { return (float)Math.Sin(f); }
-
-        public static float Cos(float f) { return (float)Math.Cos(f); }
-
-        public static float Min(float a, float b) { return Math.Min(a, b); }
-
-        public static float Max(float a, float b) { return Math.Max(a, b); }
     }
 
     public static class Random
@@ -193,7 +147,5 @@ namespace UnityEngine
         /// The upper bound is inclusive.
         /// </summary>
         public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
-
-        public static float value { get { return (float)_random.NextDouble(); } }
     }
 }

@@ -75,7 +75,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
-        public static Object[] FindObjectsOfType(Type type) { return EngineHost.LiveComponents().Where(type.IsInstanceOfType).ToArray(); }
     }
 
     public class GameObject : Object
@@ -127,8 +126,6 @@ namespace UnityEngine
         }
 
         internal void SetActiveSilently(bool value) { _active = value; }
-
-        public bool CompareTag(string value) { return tag == value; }
 
         public Component AddComponent(Type type)
         {
@@ -247,8 +244,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -265,9 +260,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
 
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public sealed class Coroutine
@@ -304,11 +296,7 @@ namespace UnityEngine
             set { _euler = new Vector3(Wrap(value.x), Wrap(value.y), Wrap(value.z)); }
         }
 
-        public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
-
         public Quaternion rotation { get { return Quaternion.Euler(_euler); } set { eulerAngles = value.eulerAngles; } }
-
-        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
 
         static float Wrap(float angle)
         {
@@ -337,8 +325,6 @@ namespace UnityEngine
 
         public Transform root { get { return _parent == null ? this : _parent.root; } }
 
-        public int childCount { get { return _children.Count; } }
-
         public Transform GetChild(int index) { return _children[index]; }
 
         public Transform Find(string n)
@@ -365,8 +351,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-
-        public Vector2 anchoredPosition { get { return position; } set { position = new Vector3(value.x, value.y, position.z); } }
 
         public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
 

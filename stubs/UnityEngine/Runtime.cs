@@ -184,8 +184,6 @@ namespace UnityEngine
             lock (EngineHost.Log) EngineHost.Log.Add(line);
             Console.WriteLine(line);
         }
-
-        public static void LogError(object message) { Log(message); }
     }
 
     public enum AndroidActivityIndicatorStyle
@@ -260,12 +258,10 @@ namespace UnityEngine
         {
             var path = url.Replace("jar:file://", string.Empty).Replace("file://", string.Empty).Replace("!/", "/");
             bytes = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
-            error = File.Exists(path) ? null : "not found: " + path;
         }
 
         public bool isDone { get { return true; } }
         public byte[] bytes { get; private set; }
-        public string error { get; private set; }
     }
 
     public struct jvalue
@@ -315,7 +311,7 @@ namespace UnityEngine
     /// </summary>
     public class TouchScreenKeyboard
     {
-        public static TouchScreenKeyboard lastOpened { get; private set; }
+        public static TouchScreenKeyboard lastOpened { get; internal set; }
 
         public string text { get; set; }
         public bool done { get; set; }

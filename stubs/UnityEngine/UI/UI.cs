@@ -12,8 +12,6 @@ namespace UnityEngine.Events
 
         public void AddListener(Action call) { _listeners.Add(call); }
 
-        public void RemoveAllListeners() { _listeners.Clear(); }
-
         public void Invoke() { foreach (var l in _listeners.ToArray()) l(); }
     }
 
@@ -22,8 +20,6 @@ namespace UnityEngine.Events
         readonly List<Action<T0>> _listeners = new List<Action<T0>>();
 
         public void AddListener(Action<T0> call) { _listeners.Add(call); }
-
-        public void RemoveAllListeners() { _listeners.Clear(); }
 
         public void Invoke(T0 arg0) { foreach (var l in _listeners.ToArray()) l(arg0); }
     }
