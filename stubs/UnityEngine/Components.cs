@@ -294,9 +294,16 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
+        Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
 
         public Material(Shader shader) { }
+
+        internal Material Copy()
+        {
+            var copy = (Material)MemberwiseClone();
+            copy._textures = new Dictionary<string, Texture>(_textures);
+            return copy;
+        }
 
         public Color color { get; set; } = Color.white;
         public int renderQueue { get; set; } = 2000;
@@ -385,8 +392,10 @@ namespace UnityEngine
 
         public class EmissionModule
         {
+            internal EmissionModule Copy() { return (EmissionModule)MemberwiseClone(); }
+
             public bool enabled { get; set; } = true;
-            public MinMaxCurve rateOverTime { get; set; } = new MinMaxCurve(10f);
+            public MinMaxCurve rateOverTime { get; set; }
         }
 
         public struct MinMaxCurve

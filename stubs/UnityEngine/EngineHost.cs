@@ -313,9 +313,24 @@ namespace UnityEngine
             for (var t = from.GetType(); t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly && t == typeof(MonoBehaviour)) continue;
-                    f.SetValue(to, Remap(f.GetValue(from), map));
+                    var value = Remap(f.GetValue(from), map);
+                    if (t.Assembly == typeof(Object).Assembly) value = CopyState(value);
+                    f.SetValue(to, value);
                 }
+        }
+
+        /// <summary>
+        /// An engine component's own state (its material, emission, parameters) is copied, not shared.
+        /// </summary>
+        static object CopyState(object value)
+        {
+            switch (value)
+            {
+                case Material m: return m.Copy();
+                case ParticleSystem.EmissionModule e: return e.Copy();
+                case Dictionary<string, object> d: return new Dictionary<string, object>(d);
+            }
+            return value;
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)
@@ -325,6 +340,12 @@ namespace UnityEngine
             {
                 var copy = (Array)array.Clone();
                 for (var i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
+                return copy;
+            }
+            if (value is IList list && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
+            {
+                var copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (var item in list) copy.Add(Remap(item, map));
                 return copy;
             }
             return value;
