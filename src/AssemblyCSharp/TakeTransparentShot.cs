@@ -62,10 +62,10 @@ namespace AssemblyCSharp
             // The counter is zero-padded to five digits, such as Image00042, so the files sort in
             // order.
             string filenameString = "Image" + string.Format("{0,5:00000}", guidMaker);
+            guidMaker++;
             byte[] bytes = _shotTexture.EncodeToPNG();
             for (int i = 0; i < 15; i++) { yield return null; }
             string fileName = FileHelpers.GetImagePathNonGuid(filenameString);
-            guidMaker++;
 
             SavePhotoToFile savePhotoToFile = new SavePhotoToFile();
             savePhotoToFile.Filename = fileName;

@@ -379,6 +379,8 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { _parameters[name] = value; }
 
+        public bool GetBool(string name) { return _parameters.TryGetValue(name, out var v) && v is bool b && b; }
+
         public void SetInteger(string name, int value) { _parameters[name] = value; }
 
         public int GetInteger(string name) { return _parameters.TryGetValue(name, out var v) && v is int i ? i : 0; }

@@ -56,6 +56,7 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             Screen.width = 1920;
             Screen.height = 1080;
+            Screen.orientation = ScreenOrientation.LandscapeLeft;
             Application.platform = RuntimePlatform.LinuxEditor;
             SystemInfo.supportsGyroscope = false;
             RenderTexture.active = null;
@@ -191,7 +192,7 @@ namespace UnityEngine
                     found = true;
                     try
                     {
-                        m.Invoke(c, m.GetParameters().Length == 1 ? new[] { value } : null);
+                        m.Invoke(c, m.GetParameters().Length == 1 ? new[] { Argument(value, m.GetParameters()[0].ParameterType) } : null);
                     }
                     catch (TargetInvocationException e)
                     {
@@ -200,6 +201,15 @@ namespace UnityEngine
                 }
             if (!found && options == SendMessageOptions.RequireReceiver)
                 throw new InvalidOperationException("SendMessage " + name + " has no receiver!");
+        }
+
+        /// <summary>
+        /// A number is passed to a parameter of another number type, as Unity does (BeginEffect(1)
+        /// reaches BeginEffect(float)).
+        /// </summary>
+        static object Argument(object value, Type type)
+        {
+            return value is IConvertible && type.IsPrimitive && value.GetType() != type ? Convert.ChangeType(value, type) : value;
         }
 
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float rate)

@@ -75,6 +75,8 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
+        public static Object[] FindObjectsOfType(Type type) { return EngineHost.LiveComponents().Where(type.IsInstanceOfType).ToArray(); }
+
     }
 
     public class GameObject : Object
