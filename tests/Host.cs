@@ -7,6 +7,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Zenject;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 [CollectionDefinition("Engine", DisableParallelization = true)]
 public class EngineCollection
 {
