@@ -227,4 +227,31 @@ public class ShowSongTests : Host
         Step();
         Assert.Equal("Perform", Scene);
     }
+
+    [Fact]
+    public void TheSongCylinderRoutesItsPanelsToTheSameChoices()
+    {
+        OpenShowSong(new[] { false, false, true });
+        var prefab = new GameObject("CylinderPanel", typeof(MeshRenderer));
+        Child(prefab, "Face", typeof(MeshRenderer), typeof(PanelTouch));
+        EngineHost.MarkPrefab(prefab);
+        var drum = new GameObject("Cylinder", typeof(UISlider));
+        var cylinder = drum.AddComponent<FlexibleCylinder>();
+        cylinder.touchBlocker = Child(drum, "Blocker");
+        var song = Add<ShowSongCylinder>(drum);
+        song.panelPrefab = prefab;
+        song.lifelineList = _textures.ToList();
+        Step();
+        song.BuildCylinder(new[] { false, false, true });
+        var faces = cylinder.panelList.Select(p => p.transform.GetChild(0)).ToArray();
+        Assert.Equal(new[] { "lifeline0", "lifeline1", "lifeline2", "lifeline6" }, faces.Take(4).Select(f => f.GetComponent<Renderer>().material.mainTexture.name));
+
+        faces[3].SendMessage("OnTouch");
+        StepFor(0.6f);
+        Assert.Equal("Menu", Scene);
+        faces[2].SendMessage("OnTouch");
+        StepFor(0.6f);
+        Assert.Equal("Perform", Scene);
+        Assert.Single(Saved().Lifelines, l => l.Used && l.ActionName == "Group song");
+    }
 }

@@ -55,4 +55,16 @@ public class StartTests : Host
         Assert.All(players.AllPlayers, p => Assert.True(p.IsSelected));
         Assert.Equal(6, new RepositoryService<Players>().Get().AllPlayers.Count);
     }
+
+    [Fact]
+    public void TheRepositoryKeepsABackupAndAMissingFileReadsAsNothing()
+    {
+        var repository = new RepositoryService<Playlist>();
+        Assert.Null(repository.Get());
+        repository.Save(new Playlist { DevicePlaylistName = "first" });
+        repository.Save(new Playlist { DevicePlaylistName = "second" });
+        repository.Save(null);
+        Assert.Equal("second", repository.Get().DevicePlaylistName);
+        Assert.Contains("first", File.ReadAllText("Playlist.bak"));
+    }
 }
