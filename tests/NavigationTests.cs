@@ -93,7 +93,7 @@ public class NavigationTests : Host
         Assert.True(master != null);
     }
 
-    PlayBackgroundAudio Music(MasterScript master)
+    PlayBackgroundAudio Music()
     {
         Navigation(MasterState.Settings, MasterState.Playlist);
         var music = Add<PlayBackgroundAudio>();
@@ -106,7 +106,7 @@ public class NavigationTests : Host
     {
         var master = StartMaster();
         var source = master.audioSource;
-        var music = Music(master);
+        var music = Music();
         Assert.True(source.isPlaying);
         Assert.InRange(source.volume, 0.0001f, 0.001f);
         StepFor(2);
@@ -128,7 +128,7 @@ public class NavigationTests : Host
     {
         var master = StartMaster();
         var source = master.audioSource;
-        var music = Music(master);
+        var music = Music();
         music.NextSceneWithoutFade(NavigateOptions.OptionOne);
         Step();
         Assert.Equal("Settings", Scene);
@@ -137,7 +137,7 @@ public class NavigationTests : Host
         source.Stop();
         Enter(master, MasterState.Language);
         Enter(master, MasterState.Menu);
-        music = Music(master);
+        music = Music();
         source.Stop();
         music.ReplayMusic();
         Assert.False(source.isPlaying);

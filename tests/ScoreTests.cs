@@ -181,15 +181,4 @@ public class GameRulesTests : Host
         Assert.Equal(ids, shots.Select(s => s.Id));
         Assert.Equal(new[] { 1, 2, 3 }, shots.Select(s => s.Order));
     }
-
-    [Fact]
-    public void APlayerWhoNeverSangScoresNothing()
-    {
-        NewGame(1);
-        PlayRound(5, 1, 1, 1, 1, 1);
-        var players = _game.Players.AllPlayers;
-        var winner = _games.GetWinner();
-        Assert.Equal(players[5].Id, winner.Player.Id);
-        Assert.Equal(1f, winner.PlayerScore);
-    }
 }

@@ -67,11 +67,6 @@ public static class nativeMusicPlayerManager
         Debug.Log("Song stopped");
     }
 
-    public static bool isPlaying()
-    {
-        return _song != null && songCurrentTime() < _duration;
-    }
-
     public static float songDuration()
     {
         return _song == null ? 0f : _duration;

@@ -83,12 +83,6 @@ namespace UnityEngine
             for (var i = 0; i < colors.Length; i++) _pixels[i] = colors[i];
         }
 
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors.Length != _pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-            _pixels = (Color32[])colors.Clone();
-        }
-
         public void Apply() { }
 
         /// <summary>
@@ -283,8 +277,6 @@ namespace UnityEngine
 
         public void Pause() { isPlaying = false; }
 
-        public void Stop() { isPlaying = false; }
-
         public void SetPixels32(Color32[] colors) { _pixels = (Color32[])colors.Clone(); }
     }
 
@@ -478,8 +470,6 @@ namespace UnityEngine
     {
         Material _material;
 
-        public bool enabled { get; set; } = true;
-
         public Material material
         {
             get { return _material ?? (_material = new Material((Shader)null)); }
@@ -497,6 +487,5 @@ namespace UnityEngine
     {
         public string text { get; set; }
         public float characterSize { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
     }
 }

@@ -152,7 +152,6 @@ namespace UnityEngine
                 b._awoken = true;
                 Call(b, "Awake");
             }
-            if (c is MonoBehaviour e && e.enabled && !e.gameObject.IsPrefab) Call(e, "OnEnable");
         }
 
         static MethodInfo Find(Type type, string name, int args)

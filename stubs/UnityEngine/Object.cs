@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() { return name; }
-
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
         public static void Destroy(Object obj, float t)
@@ -65,10 +63,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
-        public static Object Instantiate(Object original, Transform parent) { return EngineHost.Clone(original, parent); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, parent); }
-
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)EngineHost.Clone(original, parent); }
 
         public static Object FindObjectOfType(Type type) { return EngineHost.LiveComponents().FirstOrDefault(type.IsInstanceOfType); }
@@ -88,8 +82,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, new Type[0]) { }
 
@@ -185,8 +177,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             EngineHost.Message(new[] { this }, methodName, value, options);
@@ -220,11 +210,7 @@ namespace UnityEngine
 
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-
-        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
 
@@ -233,8 +219,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
-
-        public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
 
@@ -307,8 +291,6 @@ namespace UnityEngine
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle) { eulerAngles = _euler + new Vector3(xAngle, yAngle, zAngle); }
-
-        public void Rotate(Vector3 eulers) { Rotate(eulers.x, eulers.y, eulers.z); }
 
         public Transform parent
         {

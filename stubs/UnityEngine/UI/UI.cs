@@ -6,15 +6,6 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
-    public class UnityEvent
-    {
-        readonly List<Action> _listeners = new List<Action>();
-
-        public void AddListener(Action call) { _listeners.Add(call); }
-
-        public void Invoke() { foreach (var l in _listeners.ToArray()) l(); }
-    }
-
     public class UnityEvent<T0>
     {
         readonly List<Action<T0>> _listeners = new List<Action<T0>>();
@@ -39,7 +30,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text { get; set; }
-        public Font font { get; set; }
         public int fontSize { get; set; } = 14;
     }
 
@@ -58,12 +48,6 @@ namespace UnityEngine.UI
     public class Button : Behaviour
     {
         public bool interactable { get; set; } = true;
-
-        public Button.ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
     }
 
     public class InputField : Behaviour
