@@ -74,9 +74,9 @@ public class ScrollUDSelectPanel : MonoBehaviour
                 starList[i].GetComponent<Renderer>().material.mainTexture = scoreScene.unfilledStar;
             }
         }
-        // The old submitted flag is reported first and only then set, so the first score for this
-        // player goes out as false and later ones as true.
-        scoreCarousel.ReportNewScore(panelNo, newScore, submitted);
+        // The carousel keeps that this player has now scored. SaveScore gets the old flag, so the
+        // first score for this player goes out as false and later ones as true.
+        scoreCarousel.ReportNewScore(panelNo, newScore, true);
         scoreScene.SaveScore(newScore, panelNo, submitted);
         submitted = true;
     }

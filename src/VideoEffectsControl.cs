@@ -77,7 +77,7 @@ public class VideoEffectsControl : MonoBehaviour {
 				effectGO.SendMessage("BeginEffect", 2);
 
 				// Only background kind 2 is created and faded; kind 3 creates no object.
-				if(bgEffect < 2){
+				if(bgEffect == 2){
 					bgEffectGO.BroadcastMessage("FadeIn");
 				}
 			}

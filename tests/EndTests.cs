@@ -212,11 +212,12 @@ public class JourneyTests : FinishedGame
     [Fact]
     public void SavingWithoutAVideoReportsTheError()
     {
-        FinishGame(new[] { 5f, 5f, 5f, 5f, 5f }, 12);
+        FinishGame(new[] { 5f, 5f, 5f, 5f, 5f }, 17);
         OpenJourney();
         Step();
         for (var i = 0; i < 10; i++) StepFor(2);
         Assert.True(Logged("number of photos to show = 10"));
+        Assert.True(Logged("Photo number 1 = 2") && Logged("Photo number 8 = 16") && Logged("Photo number 9 = 16"));
         _journey.SaveToGallery();
         Step(2);
         Assert.True(Logged("Alert dialog: " + English.WinningJourneySaveError + "  [OK]"));

@@ -93,6 +93,7 @@ public class PerformTests : Host
         playlist.Songs = playlist.Songs.Where(s => s.Name == "long").ToList();
         Resolve<IPlaylistService>().Save(playlist);
         PlayerPrefs.SetInt("LastEffect", 2);
+        PlayerPrefs.SetInt("LastBGEffect", 3);
         var game = SingerChosen();
         OpenPerform();
 
@@ -124,6 +125,7 @@ public class PerformTests : Host
         Assert.True(Rate(LiveEffect().levelB) > 0);
         StepFor(20);
         Assert.True(Rate(LiveEffect().levelC) > 0);
+        Assert.InRange(GameObject.FindObjectOfType<BGCube>().GetComponent<Renderer>().material.color.a, 0.3f, 0.31f);
         Assert.True(EngineHost.StepUntil(() => Scene == "Score", 2000));
 
         var shots = Round().SongShots;

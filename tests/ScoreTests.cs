@@ -87,7 +87,16 @@ public class ScoreTests : Host
         Tap(panels[1], 4);
         Tap(panels[2], 5);
         Tap(panels[4], 2);
+        Input.mouseButtonHeld = true;
+        for (var y = 100; y <= 960; y += 43)
+        {
+            Input.mousePosition = new Vector3(500, y, 0);
+            Step();
+        }
+        Step();
+        Input.mouseButtonHeld = false;
         StepFor(1.1f);
+        Assert.Equal(new[] { 0, 1, 2, 3, 4, 4 }.Select(i => judges[i]), panels.Select(p => p.starList[5].GetComponent<TextMesh>().text));
         Tap(panels[0], 1);
         Assert.Equal(1f, Saved().Scores[0].PlayerScore);
         Assert.False(_score.btnContinue.GetComponent<Button>().interactable);

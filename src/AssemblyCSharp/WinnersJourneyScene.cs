@@ -86,15 +86,13 @@ namespace AssemblyCSharp
 			{
 				photosToShow = maxNumberOfPhotos;
 				photoArray = new int[photosToShow];
-				// Integer division happens before rounding, so the step is floored. With 25 photos
-				// and a cap of 10 the step is 2, giving indices 0, 2 … 18, and photos after 19 are
-				// never shown.
-				int stepsBetweenShots = Mathf.RoundToInt(_photoCount / maxNumberOfPhotos);
+				// The step is the photo count over the cap, rounded. With 17 photos and a cap of 10
+				// the step is 2, giving indices 0, 2 … 18.
+				int stepsBetweenShots = Mathf.RoundToInt((float)_photoCount / maxNumberOfPhotos);
 
 				for (int i=0;i<maxNumberOfPhotos;i++)
 				{
-					// With a floored step and more than 10 photos, i * step stays below
-					// _photoCount, so this branch is the one that runs.
+					// A step rounded up can pass the last photo; such an index takes the last photo.
 					if (i * stepsBetweenShots < _photoCount)
 					{
 						photoArray[i] = i * stepsBetweenShots;
