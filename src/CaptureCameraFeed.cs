@@ -89,14 +89,14 @@ public class CaptureCameraFeed : MonoBehaviour
 			Debug.Log ("web cam text is null!");
 		}
 
-		// Sent straight away; the pause and clearing coroutines run their first step immediately,
+		// Sent straight away; the stop and clearing coroutines run their first step immediately,
 		// before this call.
 		master.SendMessage ("WebCamFinished", this.gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 
 	IEnumerator crCamTextStop()
 	{
-		_webCamTexture.Pause ();
+		_webCamTexture.Stop ();
 
 		yield return !_webCamTexture.isPlaying;
 	}

@@ -32,6 +32,9 @@ public class ConvertPNGToTextBytes : MonoBehaviour
 
 			// Raw texture data has no header; readers must know the size and format to load it.
 			byte[] bytes = finalText.GetRawTextureData();
+			RenderTexture.active = null;
+			Destroy (rend);
+			Destroy (finalText);
 
 			string path = FileHelpers.GetT2DImagePath ("PlayerPic");
 			File.WriteAllBytes (path, bytes);

@@ -14,7 +14,7 @@ public class DiscoColour : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		// Fades in at 1 alpha per second up to 0.6; while both flags are set neither branch runs.
+		// Fades in at 1 alpha per second up to 0.6.
 		if(fadeIn && !fadeOut){
 			if(image.color.a < 0.6f){
 				image.color = new Color(1f,1f,1f, image.color.a + Time.deltaTime);
@@ -53,7 +53,8 @@ public class DiscoColour : MonoBehaviour {
 
 	public void EndEffect(){
 		fadeOut = true;
-		// EndEffect set during a fade-in waits until fadeIn clears, then fades out and destroys.
+		// EndEffect during a fade-in ends the fade-in, then fades out and destroys.
+		fadeIn = false;
 		destroy = true;
 	}
 

@@ -68,6 +68,7 @@ public class DiscoTube : MonoBehaviour
     public void EndEffect()
     {
         fadeOut = true;
+        fadeIn = false;
         destroy = true;
     }
 }

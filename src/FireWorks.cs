@@ -27,6 +27,8 @@ public class FireWorks : MonoBehaviour {
 	/// </summary>
 	public void EndEffect(){
 
+		// A level whose delayed start is still pending does not start after the stop.
+		CancelInvoke();
 		int i = 0;
 		for(i = 0; i < levelA.Length; i++){
 			levelA[i].SendMessage("FadeEmit");

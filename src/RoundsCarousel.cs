@@ -33,11 +33,11 @@ public class RoundsCarousel : ImprovedCarousel
             }
 
         }
-        // Panels 4 and 5 sit above the current one and show -4 and -2, wrapping to 22 and 24 below
-        // the min.
+        // Panels 4 and 5 sit above the current one and show -4 and -2. Below the min they wrap to
+        // the top: with current 4, panel 4 shows 24.
         if (currentRounds - 4 < roundsMin)
         {
-            panelData[4] = roundsMax - 2;
+            panelData[4] = roundsMax + 2 + (currentRounds - 4 - roundsMin);
         }
         else
         {

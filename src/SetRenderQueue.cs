@@ -23,6 +23,8 @@ public class SetRenderQueue : MonoBehaviour
             Image image = this.GetComponent<Image>();
             if (image != null)
             {
+                // A copy, so the shared UI material of other images is untouched.
+                image.material = new Material(image.material);
                 image.material.renderQueue = renderQueue;
             }
             else
@@ -30,6 +32,7 @@ public class SetRenderQueue : MonoBehaviour
                 RawImage rawImage = this.GetComponent<RawImage>();
                 if (rawImage != null)
                 {
+                    rawImage.material = new Material(rawImage.material);
                     rawImage.material.renderQueue = renderQueue;
                 }
             }

@@ -210,6 +210,20 @@ public class JourneyTests : FinishedGame
     }
 
     [Fact]
+    public void ContinueDuringTheFirstPassEndsTheRecording()
+    {
+        FinishGame(new[] { 5f, 5f, 5f, 5f, 5f }, 3);
+        Application.platform = RuntimePlatform.Android;
+        OpenJourney();
+        StepFor(2);
+        _journey.Continue();
+        Step();
+        Assert.True(Logged("Video written to SpinToSing.mp4"));
+        Assert.False(File.Exists("SpinToSing.mp4"));
+        Assert.Equal("Menu", Scene);
+    }
+
+    [Fact]
     public void SavingWithoutAVideoReportsTheError()
     {
         FinishGame(new[] { 5f, 5f, 5f, 5f, 5f }, 17);

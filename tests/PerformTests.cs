@@ -127,6 +127,10 @@ public class PerformTests : Host
         Assert.True(Rate(LiveEffect().levelC) > 0);
         Assert.InRange(GameObject.FindObjectOfType<BGCube>().GetComponent<Renderer>().material.color.a, 0.3f, 0.31f);
         Assert.True(EngineHost.StepUntil(() => Scene == "Score", 2000));
+        // The performance let the camera go, so the next one can film.
+        var next = new WebCamTexture();
+        next.Play();
+        Assert.True(next.isPlaying);
 
         var shots = Round().SongShots;
         Assert.Equal(Enumerable.Range(1, shots.Count), shots.Select(s => s.Order));

@@ -155,6 +155,10 @@ public class PlayersTests : Host
         Step();
         Assert.Equal("EditPlayerPics", Scene);
         Assert.Equal("PlayerPic", Saved()[3].HeadshotPhoto);
+        // The first feed let the camera go, so the picture can be taken again.
+        var retake = Add<CaptureCameraFeedPlayerPics>(Ui("Feed", typeof(RawImage)));
+        Step(2);
+        Assert.NotNull(retake.GetComponent<RawImage>().texture);
 
         Navigation(MasterState.EditPlayerPic, MasterState.ChoosePlayers);
         accept = Add<AcceptPlayerPic>();

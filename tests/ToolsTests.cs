@@ -59,13 +59,22 @@ public class PhotoToolsTests : Host
         Assert.Equal(new[] { 32, 18 }, new[] { shot.width, shot.height });
         Assert.Equal(1, EngineHost.Log.Count(l => l == "Time to process "));
 
+        // Each frame draws its own colour; each file keeps the colour of the frame it was taken on.
+        var frame = new RenderTexture(32, 18, 24);
+        var drawn = new Texture2D(1, 1);
         Add<TakeTransparentShot>(new GameObject("Transparent", typeof(Camera)));
-        Step();
+        for (var i = 0; i < 5; i++)
+        {
+            drawn.SetPixels(new[] { (Color)new Color32((byte)(50 * i), 0, 0, 255) });
+            Graphics.Blit(drawn, frame);
+            Step();
+        }
         Assert.Equal(0.1f, Time.timeScale);
         Step(64);
         var expected = Enumerable.Range(0, 5).Select(i => "IMAGE0000" + i + ".png").ToArray();
         Assert.True(SpinWait.SpinUntil(() => expected.All(File.Exists), 5000), string.Join(",", Pngs()));
         Assert.Equal(new[] { 32, 18 }, new[] { Png("IMAGE00004.png").width, Png("IMAGE00004.png").height });
+        Assert.Equal(new byte[] { 0, 50, 100, 150, 200 }, expected.Select(f => ((Color32)Png(f).GetPixels()[0]).r));
     }
 }
 
@@ -129,10 +138,23 @@ public class EffectsTests : Host
         Assert.True(disco.GetComponent<Image>().color.a >= 0.6f);
         Assert.True(tube.transform.GetChild(0).GetComponent<Renderer>().material.color.a >= 0.5f);
 
+        // Ended while still fading in, an overlay fades out and goes too.
+        var early = Ui("Early", typeof(Image), typeof(DiscoColour));
+        early.GetComponent<Image>().color = new Color(1, 1, 1, 0);
+        var earlyTube = new GameObject("EarlyTube", typeof(DiscoTube));
+        Child(earlyTube, "Inside", typeof(MeshRenderer)).GetComponent<Renderer>().material.color = new Color(1, 1, 1, 0);
+        Step();
+        early.SendMessage("BeginEffect", 2);
+        earlyTube.SendMessage("BeginEffect", 2);
+        Step(2);
         disco.SendMessage("EndEffect");
         tube.SendMessage("EndEffect");
+        early.SendMessage("EndEffect");
+        earlyTube.SendMessage("EndEffect");
         StepFor(1);
         Assert.True(disco == null);
         Assert.True(tube == null);
+        Assert.True(early == null);
+        Assert.True(earlyTube == null);
     }
 }

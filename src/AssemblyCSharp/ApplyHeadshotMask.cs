@@ -116,6 +116,8 @@ namespace AssemblyCSharp
             Texture2D finalImage = new Texture2D(rt.width, rt.height);
             finalImage.ReadPixels(new Rect(0f, 0f, rt.width, rt.height), 0, 0);
             finalImage.Apply();
+            RenderTexture.active = null;
+            Destroy(rt);
 
 
 

@@ -121,6 +121,9 @@ namespace AssemblyCSharp
 			// Centre crop: for width 1820 the x offset is (1820-1024)/2 = 398. Needs a width of at
 			// least 1024, so the feed must be square or wider than tall.
 			Color[] pix = combinedTex.GetPixels((newWidth - 1024) / 2, 0, 1024, 1024);
+			RenderTexture.active = null;
+			Destroy (rend);
+			Destroy (combinedTex);
 			finalText.SetPixels(pix);
 			finalText.Apply();
 
@@ -130,7 +133,7 @@ namespace AssemblyCSharp
 
 			keepPlayer.playerPic = finalText;
 
-			// The feed is paused and dropped only after the picture has been copied, since the
+			// The feed is stopped and dropped only after the picture has been copied, since the
 			// copy reads the texture.
 			StartCoroutine (crCamTextStop ());
 
@@ -150,7 +153,7 @@ namespace AssemblyCSharp
 
 		IEnumerator crCamTextStop()
 		{
-			_webCamTexture.Pause ();
+			_webCamTexture.Stop ();
 
 			yield return !_webCamTexture.isPlaying;
 		}

@@ -25,6 +25,9 @@ namespace AssemblyCSharp
             IntPtr fileClass = AndroidJNI.FindClass("java/io/File");
             IntPtr getAbsolutePath = AndroidJNIHelper.GetMethodID (fileClass, "getAbsolutePath", "()Ljava/lang/String;");
             filesDir = AndroidJNI.CallStringMethod(filesDirObject, getAbsolutePath, new jvalue[0]);
+            AndroidJNI.DeleteLocalRef(filesDirObject);
+            AndroidJNI.DeleteLocalRef(fileClass);
+            AndroidJNI.DeleteLocalRef(ContextClass);
             // A fixed files directory is used when getAbsolutePath returns null.
             if(filesDir == null)
             {

@@ -210,7 +210,7 @@ namespace AssemblyCSharp
                     if (founds == null || !founds.Any() && fallbackLanguage != null)
                         founds = fallbackLanguage.Where(x => x.Property == property.Name).ToList();
 
-                    if (founds != null || !founds.Any())
+                    if (founds != null && founds.Any())
                     {
                         items = founds.Select(x => x.Value).ToList();
                     }
@@ -272,6 +272,7 @@ namespace AssemblyCSharp
                 }
                 localizationFile.Close();
             }
+            wwwLocalFile.Dispose();
 
             return languageLines;
         }

@@ -60,6 +60,7 @@ namespace AssemblyCSharp
 
 
                 byte[] bytes = finalImage.EncodeToPNG();
+                Destroy(finalImage);
 
                 var theGuid = Guid.NewGuid();
                 var filename = FileHelpers.GetImagePath(theGuid);

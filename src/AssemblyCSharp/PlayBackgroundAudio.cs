@@ -140,6 +140,7 @@ namespace AssemblyCSharp
                     }
 
                     FadeOutStarted = false;
+                    _fadeOutTimeStart = 0f;
                     // Nowhere matches no case, so a stray flag cannot navigate twice.
                     NavigateOption = NavigateOptions.Nowhere;
                 }

@@ -46,6 +46,7 @@ namespace AssemblyCSharp
 
             tex.Apply();
             for (int i = 0; i < 15; ++i) yield return null;
+            Destroy(tex);
 
 
 

@@ -53,7 +53,13 @@ namespace AssemblyCSharp
 			catch (Exception e)
 			{
 				Debug.Log("error writing filename : " + filename + " , mesage" + e.Message + " json length " + json);
-                
+				// The backup taken above is put back, so the last saved data is kept.
+				var backupPath = Path.ChangeExtension(filename, "bak");
+				if (File.Exists(backupPath))
+				{
+					File.Delete(filename);
+					File.Move(backupPath, filename);
+				}
 			}
 			
         }

@@ -151,7 +151,7 @@ namespace AssemblyCSharp
                 if (Time.time > nextActionTime)
                 {
                     // Ticks come every period seconds, so faster spins tick more often.
-                    nextActionTime += period;
+                    nextActionTime = Time.time + period;
                     //if we haven't finished, then play the tick
                     if (spinningMovedFarEnoughToStart && !spinningFinished && !Audio.isPlaying)
                     {

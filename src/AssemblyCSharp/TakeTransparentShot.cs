@@ -44,7 +44,7 @@ namespace AssemblyCSharp
 
         /// <summary>
         /// Runs after each frame this camera renders, so a new capture coroutine starts every frame
-        /// and several can overlap on the one texture.
+        /// and several overlap, each on its own texture.
         /// </summary>
         private void OnPostRender()
         {
@@ -55,15 +55,17 @@ namespace AssemblyCSharp
         {
             // ReadPixels copies from the active render target; the waits of 15 frames spread the
             // work of Apply, encoding and saving over time.
-            _shotTexture.ReadPixels(new Rect(0, 0, _size.x, _size.y), 0, 0);
+            Texture2D shotTexture = new Texture2D((int)_size.x, (int)_size.y);
+            shotTexture.ReadPixels(new Rect(0, 0, _size.x, _size.y), 0, 0);
             for (int i = 0; i < 15; i++) { yield return null; }
-            _shotTexture.Apply();
+            shotTexture.Apply();
             for (int i = 0; i < 15; i++) { yield return null; }
             // The counter is zero-padded to five digits, such as Image00042, so the files sort in
             // order.
             string filenameString = "Image" + string.Format("{0,5:00000}", guidMaker);
             guidMaker++;
-            byte[] bytes = _shotTexture.EncodeToPNG();
+            byte[] bytes = shotTexture.EncodeToPNG();
+            Destroy(shotTexture);
             for (int i = 0; i < 15; i++) { yield return null; }
             string fileName = FileHelpers.GetImagePathNonGuid(filenameString);
 

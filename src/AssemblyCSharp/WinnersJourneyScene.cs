@@ -323,10 +323,15 @@ namespace AssemblyCSharp
         }
 
 		/// <summary>
-		/// Removes the recorded file before navigating away.
+		/// Ends a recording still running, then removes the recorded file before navigating away.
 		/// </summary>
 		public void Continue()
 		{
+			if (recording)
+			{
+				recording = false;
+				EndRecording();
+			}
 			FileHelpers.DeleteFile("SpinToSing.mp4");
 			var sceneNavigation = (SceneNavigation)FindObjectOfType(typeof(SceneNavigation));
             sceneNavigation.OptionOne();

@@ -246,10 +246,13 @@ namespace UnityEngine
 
     /// <summary>
     /// A 1280x720 front camera. Its width is 16 until the first frame after Play; the host may set
-    /// its pixels.
+    /// its pixels. A feed holds its device from Play until Stop; while it is held no other feed
+    /// plays.
     /// </summary>
     public class WebCamTexture : Texture
     {
+        internal static readonly HashSet<string> Held = new HashSet<string>();
+        readonly string _deviceName;
         int _playFrame = -1;
 
         public static WebCamDevice[] devices { get { return new[] { new WebCamDevice { name = "Front Camera", isFrontFacing = true } }; } }
@@ -258,6 +261,7 @@ namespace UnityEngine
 
         public WebCamTexture(string deviceName)
         {
+            _deviceName = deviceName;
             Allocate(1280, 720);
         }
 
@@ -271,11 +275,24 @@ namespace UnityEngine
 
         public void Play()
         {
-            if (_playFrame < 0) _playFrame = EngineHost.frameCount;
+            if (_playFrame < 0)
+            {
+                if (!Held.Add(_deviceName))
+                {
+                    Debug.Log("Could not start " + _deviceName + ": the device is in use");
+                    return;
+                }
+                _playFrame = EngineHost.frameCount;
+            }
             isPlaying = true;
         }
 
-        public void Pause() { isPlaying = false; }
+        public void Stop()
+        {
+            isPlaying = false;
+            if (_playFrame >= 0) Held.Remove(_deviceName);
+            _playFrame = -1;
+        }
 
         public void SetPixels32(Color32[] colors) { _pixels = (Color32[])colors.Clone(); }
     }
@@ -289,6 +306,14 @@ namespace UnityEngine
         Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
 
         public Material(Shader shader) { }
+
+        public Material(Material source)
+        {
+            _textures = new Dictionary<string, Texture>(source._textures);
+            color = source.color;
+            renderQueue = source.renderQueue;
+            mainTextureOffset = source.mainTextureOffset;
+        }
 
         internal Material Copy()
         {

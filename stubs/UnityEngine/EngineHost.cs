@@ -60,6 +60,7 @@ namespace UnityEngine
             Application.platform = RuntimePlatform.LinuxEditor;
             SystemInfo.supportsGyroscope = false;
             RenderTexture.active = null;
+            WebCamTexture.Held.Clear();
             TouchScreenKeyboard.lastOpened = null;
             SceneManager.Reset();
         }

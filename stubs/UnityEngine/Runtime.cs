@@ -251,7 +251,7 @@ namespace UnityEngine
     /// <summary>
     /// Reads a local file at once: jar:file://&lt;dataPath&gt;!/assets/x is &lt;dataPath&gt;/assets/x.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -261,6 +261,8 @@ namespace UnityEngine
 
         public bool isDone { get { return true; } }
         public byte[] bytes { get; private set; }
+
+        public void Dispose() { }
     }
 
     public struct jvalue
@@ -277,6 +279,8 @@ namespace UnityEngine
         public static IntPtr CallObjectMethod(IntPtr obj, IntPtr methodID, jvalue[] args) { throw new InvalidOperationException("No Java VM"); }
 
         public static string CallStringMethod(IntPtr obj, IntPtr methodID, jvalue[] args) { throw new InvalidOperationException("No Java VM"); }
+
+        public static void DeleteLocalRef(IntPtr obj) { throw new InvalidOperationException("No Java VM"); }
     }
 
     public static class AndroidJNIHelper
